@@ -345,7 +345,7 @@ public class bomb : MonoBehaviour
                             }
                         }
                         if(!hit_over)
-                            for (int t = mt05.Train.Count - 1; t > t_from; t--)
+                            for (int t = mt05.Train.Length - 1; t > t_from; t--)
                             {
                                 if (Mathf.Abs(mt05.Train[t].transform.position.x - transform.position.x) < mt05.part_length * 0.5f & Mathf.Abs(mt05.Train[t].transform.position.z - transform.position.z) < mt05.part_length * 0.5f && !quavevan.GO_in_list(excludes, mt05.Train[t]))
                                 {

@@ -96,6 +96,7 @@ public class mt08_duel : MonoBehaviour {
             if (start_cam_angle != _start_angle.random) b_a = int.Parse(start_cam_angle.ToString().Replace("deg", ""));
             _S.cam_root_s.cam_2_angle(b_a);
         }
+        add_opponent();
     }
 
     void control_opponent()

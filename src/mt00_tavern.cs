@@ -1,0 +1,27 @@
+using UnityEngine;
+
+/// <summary>
+/// The tavern: the hero waits there beside the rider he meets (opponent, who is part of the
+/// tavern); a press starts the next mission.
+/// </summary>
+public class mt00_tavern : MonoBehaviour
+{
+	public GameObject opponent;
+
+	private void Start()
+	{
+		_S.PL.Hero_bike.movement_enable = false;
+		_S.PL.controlable = false;
+		opponent.GetComponent<biker>().biker2bike();
+	}
+
+	private void Update()
+	{
+		if (!_S.PL.press) return;
+		_S.LVLS.next_mission(false);
+		// A race starts the hero itself after its countdown; any other mission rides on at once.
+		bool race = _S.LVLS.current_mission.GetComponent<mt04_race>();
+		_S.PL.Hero_bike.movement_enable = !race;
+		_S.PL.controlable = !race;
+	}
+}
