@@ -26,7 +26,6 @@ public class bike : MonoBehaviour
 	public void crash(Vector3 velocity, bool hit_effect = true)
 	{
 		is_crashed = true;
-		movement_enable = false;
 		cur_movement_speed = 0;
 		Rigidbody RB = GetComponent<Rigidbody>();
 		RB.isKinematic = false;

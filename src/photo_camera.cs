@@ -13,6 +13,5 @@ public class photo_camera : MonoBehaviour
 	public void prepare_shot(string name)
 	{
 		shot_name = name;
-		Debug.Log("photo " + name);
 	}
 }

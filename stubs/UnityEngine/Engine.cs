@@ -193,6 +193,7 @@ namespace UnityEngine
 	public class AnimationCurve
 	{
 		public Keyframe[] keys;
+		public AnimationCurve() { }
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 		/// <summary>Linear between keys, held at the ends.</summary>
 		public float Evaluate(float t)
