@@ -221,6 +221,7 @@ public static class scenes
 		PR.img2 = go("img2", promo_panel.transform).transform;
 		PR.img_top = go("img_top", promo_panel.transform).transform;
 		PR.BTN = go("button", promo_panel.transform).AddComponent<NUI_elements>();
+		PR.BTN.status = true;
 
 		// the pool: its prefabs and the scene objects the missions share
 		PO.bang_prefab = prefab(go("bang"));
@@ -608,6 +609,7 @@ public static class scenes
 	{
 		GameObject p = go("enemy_plane", g.transform, 10, 0.5f, 0);
 		plane_enemy E = p.AddComponent<plane_enemy>();
+		E.shot_enable = true;
 		particles(go("smoke", p.transform));
 		E.ASplaneLoop = p.AddComponent<AudioSource>();
 		E.turrel = mesh_go("turret", p.transform, 0, 1, 0).transform;
