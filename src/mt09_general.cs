@@ -44,12 +44,15 @@ public class mt09_general : MonoBehaviour
 		next_step();
 	}
 
-	/// <summary>The moving foot lands beside the hero's way, at most max_stride past the other.</summary>
+	/// <summary>
+	/// The moving foot lands at the hero's side 1.5 behind where he is, at most max_stride past the
+	/// other: the general walks after him, and its feet reach him only when he slows down.
+	/// </summary>
 	private void next_step()
 	{
 		Vector3 hero = _S.PL.HeroBikeT.position;
 		step_from = feet[cur_step];
-		float x = Mathf.Clamp(hero.x + 1.5f, feet[1 - cur_step].x, feet[1 - cur_step].x + max_stride);
+		float x = Mathf.Clamp(hero.x - 1.5f, feet[1 - cur_step].x, feet[1 - cur_step].x + max_stride);
 		step_to = new Vector3(x, 0, hero.z + (cur_step == 0 ? -0.6f : 0.6f));
 	}
 
