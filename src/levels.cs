@@ -79,10 +79,12 @@ public class levels : MonoBehaviour
 		foreach (Transform child in t) set_up(child);
 	}
 
-	/// <summary>Removes the built ground; the next piece is built where the hero stands.</summary>
+	/// <summary>Removes the built ground, and the race's finish line and tribune that stand on it; the next piece is built where the hero stands.</summary>
 	public void clear_levels()
 	{
 		foreach (GameObject piece in built) Destroy(piece);
+		_S.POOL.race_start_line.active = false;
+		_S.POOL.tribune.active = false;
 		built.Clear();
 		way.Clear();
 		Load_List.Clear();
@@ -108,7 +110,6 @@ public class levels : MonoBehaviour
 	{
 		if (missions[(mission_index + 1) % missions.Length] == tavern) mission_index = (mission_index + 1) % missions.Length;
 		_S.PL.HeroBikeT.position = new Vector3(0, _S.PL.HeroBikeT.position.y, 0);
-		_S.cam_root_s.look_at = my_camera._look_at.Hero;
 		clear_levels();
 		start_mission(tavern);
 	}

@@ -12,6 +12,8 @@ public class mt00_tavern : MonoBehaviour
 	{
 		_S.PL.Hero_bike.movement_enable = false;
 		_S.PL.controlable = false;
+		// Here, not in goto_tavern: the race that calls it turns the camera to its finish later in that frame.
+		_S.cam_root_s.look_at = my_camera._look_at.Hero;
 		opponent.GetComponent<biker>().biker2bike();
 	}
 
