@@ -562,13 +562,19 @@ public static class scenes
 		B.tower_sc_X = curve(0, 0, 1, 1);
 		B.tower_sc_Y = curve(0, 0, 1, 1.2f);
 		B.basket = mesh_go("basket", basket.transform).transform;
-		B.sand_tower = mesh_go("sand_tower", basket.transform).transform;
+		// The tower waits 50 below, out of reach of the bikes that the script tests against it
+		// from halfway through the flight, until the basket lands.
+		B.sand_tower = mesh_go("sand_tower", basket.transform, 0, -50, 0).transform;
 		B.crash = mesh_go("crash", basket.transform).transform;
 
 		GameObject hell = go("lava_hole", g.transform, 14, 0, -2);
 		obst_hell H = hell.AddComponent<obst_hell>();
 		H.root = mesh_go("hole", hell.transform).transform;
 		H.lava = mesh_go("lava", hell.transform);
+
+		// A wall beside each obstacle: the tree and the basket hide theirs, the others break theirs.
+		float[] wall_x = { 3, 6, 9, 11.5f, 14 }, wall_z = { 3, -3, 2, -2, -3.5f };
+		for (int i = 0; i < 5; i++) walls(g, new[] { wall_x[i] }, new[] { wall_z[i] });
 	}
 
 	static void villager(GameObject g)
