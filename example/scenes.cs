@@ -325,7 +325,8 @@ public static class scenes
 				mt05_train train = g.AddComponent<mt05_train>();
 				train.car = train_car();
 				train.cabin = train_part("part_cabin");
-				train.parts = new[] { train_part("part_gaz"), train_part("part_prison"), train_part("part_gaz"), train_part("part_container"), train_part("part_tower") };
+				// The two gas cars side by side, so that one blowing up sets off the other.
+				train.parts = new[] { train_part("part_prison"), train_part("part_container"), train_part("part_gaz"), train_part("part_gaz"), train_part("part_tower") };
 				train.GR_land = new[] { p["train"] };
 				break;
 			case "bonus":
@@ -485,7 +486,9 @@ public static class scenes
 				go("long_boost", g.transform, 1, 0, 0);
 				break;
 		}
-		if (kind == "train") go("bomb_drop_place", g.transform, 7.5f, 0, 2.5f);
+		// The train rides beside the road behind the hero: its drop places throw back toward it.
+		if (kind == "train")
+			foreach (float x in new[] { 3.75f, 11.25f }) go("bomb_drop_place", g.transform, x, 0, 1).transform.localEulerAngles = new Vector3(0, 210, 0);
 		if (kind == "general" || kind == "general_walls") go("bomb_drop_place", g.transform, 7.5f, 0, 0).transform.localEulerAngles = new Vector3(0, 180, 0);
 		return prefab(g);
 	}

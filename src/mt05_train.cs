@@ -2,9 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// The train mission. It builds the train beside the hero: a lead car holding the cabin, then a
-/// car for each of parts, each following the car ahead. The lead keeps ahead of the hero in its
-/// lane; a gas valve rises while the hero rides by it. Once the cabin's lives are gone the mission
-/// moves on.
+/// car for each of parts, each following the car ahead. The hero overtakes it and the lead keeps
+/// pace just behind him in its lane; a gas valve rises while the hero rides by it. Once the cabin's
+/// lives are gone the mission moves on.
 /// </summary>
 public class mt05_train : MonoBehaviour
 {
@@ -13,7 +13,8 @@ public class mt05_train : MonoBehaviour
 	public GameObject[] parts;
 	public GameObject[] GR_land;
 	public int max_life = 3;
-	public float lane = 4;
+	/// <summary>The lead's z: beside the road, just out of reach of the hero riding from edge to edge.</summary>
+	public float lane = 5.2f;
 	internal GameObject[] Train;
 	internal float part_length = 3.5f;
 	internal int cur_life;
@@ -58,7 +59,9 @@ public class mt05_train : MonoBehaviour
 		eyeshock = Mathf.Max(0, eyeshock - Time.deltaTime);
 		try_hit_timer = Mathf.Max(0, try_hit_timer - Time.deltaTime);
 		Transform hero = _S.PL.HeroBikeT;
-		Train[0].GetComponent<mt05_base>().speed_need = Mathf.Clamp(5 + hero.position.x + 6 - Train[0].transform.position.x, 2, 12);
+		// The lead chases the hero: it closes in to 3 behind him (where a bomb thrown back bounces off
+		// its shield onto the cabin) and keeps that pace; its engine dead, it stops.
+		Train[0].GetComponent<mt05_base>().speed_need = cur_life < 1 ? 0 : Mathf.Clamp(5 + hero.position.x - 3 - Train[0].transform.position.x, 4, 12);
 		float nearest = float.MaxValue;
 		foreach (GameObject c in Train)
 		{
@@ -72,12 +75,18 @@ public class mt05_train : MonoBehaviour
 			if (gaz && gaz.switch_off < 1 && (gaz.transform.GetChild(1).GetChild(5).position - hero.position).magnitude < 2.5f)
 				gaz.switch_off = Mathf.Clamp01(gaz.switch_off + Time.deltaTime * 6);
 		}
-		if (cur_life < 1)
-		{
-			end_timer -= Time.deltaTime;
-			if (end_timer < 0) _S.LVLS.next_mission(false);
-		}
 		if (_S.LVLS.ground_build_x - _S.LVLS.ground_update_offset < _S.cam_root.transform.position.x & _S.LVLS.Load_List.Count == 0)
 			_S.LVLS.Load_List.Add(GR_land[Random.Range(0, GR_land.Length)]);
+	}
+
+	/// <summary>
+	/// The next mission starts after every Update of the frame, so that its Start (which builds a
+	/// new train) comes before a bomb in flight looks at it.
+	/// </summary>
+	private void LateUpdate()
+	{
+		if (cur_life > 0) return;
+		end_timer -= Time.deltaTime;
+		if (end_timer < 0) _S.LVLS.next_mission(false);
 	}
 }
