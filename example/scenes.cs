@@ -52,6 +52,7 @@ public static class scenes
 		var g = new GameObject(name);
 		if (parent) g.transform.parent = parent;
 		g.transform.localPosition = new Vector3(x, y, z);
+		g.transform.localScale = Vector3.one;
 		return g;
 	}
 
@@ -420,16 +421,18 @@ public static class scenes
 		for (int i = 0; i < 2; i++)
 		{
 			float side = i == 0 ? -1 : 1;
-			GameObject foot = go("foot" + i, g.transform, 0, 0, 0.6f * side);
+			// The leg stands on the ground beside the general's centre; its foot steps freely, its hip hangs from the body.
+			GameObject leg = go("leg" + i, g.transform, 0, 0, 0.6f * side);
+			GameObject foot = go("foot" + i, leg.transform);
 			foot.AddComponent<mt09_stopa_collider>();
 			GameObject hit = off(go("foot_hit", foot.transform));
 			mt09_foot_hit FH = hit.AddComponent<mt09_foot_hit>();
 			FH.PS1 = particles(hit);
 			FH.splash = mesh_go("splash", hit.transform);
-			GameObject leg = go("leg" + i, body.transform, 0, 0, 0.6f * side);
-			GameObject thigh = mesh_go("thigh", leg.transform);
+			GameObject hip = go("hip" + i, body.transform, 0, 0, 0.6f * side);
+			GameObject thigh = mesh_go("thigh", hip.transform);
 			mt09_leg_ik IK = leg.AddComponent<mt09_leg_ik>();
-			IK.leg = leg;
+			IK.leg = hip;
 			IK.knee = mesh_go("knee", thigh.transform, 0, 0, 1.5f);
 			IK.stopa_root = foot;
 			gen.step[i] = new mt09_general._step { root = foot, GO = leg, foot_hit = hit };

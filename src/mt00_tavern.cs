@@ -10,7 +10,9 @@ public class mt00_tavern : MonoBehaviour
 
 	private void Start()
 	{
+		// The hero starts afresh here: a race's finish leaves him invulnerable (god).
 		_S.PL.Hero_bike.movement_enable = false;
+		_S.PL.Hero_bike.god = false;
 		_S.PL.controlable = false;
 		// Here, not in goto_tavern: the race that calls it turns the camera to its finish later in that frame.
 		_S.cam_root_s.look_at = my_camera._look_at.Hero;
