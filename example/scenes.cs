@@ -482,7 +482,7 @@ public static class scenes
 				break;
 			case "bonus":
 				walls(g, new[] { 4f, 6f, 8f, 10f, 12f, 14f }, new[] { -2.4f, -0.8f, 0.8f, 2.4f });
-				go("long_boost", g.transform, 1, 0, 0);
+				go("long_boost", g.transform, 2, 0, 0);
 				break;
 		}
 		if (kind == "train") go("bomb_drop_place", g.transform, 7.5f, 0, 2.5f);
