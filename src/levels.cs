@@ -103,14 +103,12 @@ public class levels : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Ends the current mission as next_mission does and takes the hero home to the tavern, at the
-	/// start of the road; the list goes on after it (a tavern next in the list is this one).
+	/// Ends the current mission as next_mission does and starts the tavern; the list goes on after
+	/// it (a tavern next in the list is this one).
 	/// </summary>
 	public void goto_tavern(bool from_menu)
 	{
 		if (missions[(mission_index + 1) % missions.Length] == tavern) mission_index = (mission_index + 1) % missions.Length;
-		_S.PL.HeroBikeT.position = new Vector3(0, _S.PL.HeroBikeT.position.y, 0);
-		clear_levels();
 		start_mission(tavern);
 	}
 

@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The tavern: the hero waits there beside the rider he meets (opponent, who is part of the
-/// tavern); a press starts the next mission.
+/// The tavern, at the start of the road, where a race starts from: the hero is taken there and
+/// waits beside the rider he meets (opponent, who is part of the tavern); a press starts the next
+/// mission.
 /// </summary>
 public class mt00_tavern : MonoBehaviour
 {
@@ -10,8 +11,10 @@ public class mt00_tavern : MonoBehaviour
 
 	private void Start()
 	{
-		// The hero starts afresh here: a race's finish leaves him invulnerable (god).
+		_S.PL.HeroBikeT.position = new Vector3(0, _S.PL.HeroBikeT.position.y, 0);
+		_S.LVLS.clear_levels();
 		_S.PL.Hero_bike.movement_enable = false;
+		// The hero starts afresh here: a race's finish leaves him invulnerable (god).
 		_S.PL.Hero_bike.god = false;
 		_S.PL.controlable = false;
 		// Here, not in goto_tavern: the race that calls it turns the camera to its finish later in that frame.
