@@ -27,7 +27,8 @@ public static class Program
 			return 2;
 		}
 		UnityEngine.Random.InitState(seed);
-		Application.logMessageReceived += (message, stack, type) => Console.WriteLine($"{Time.time,7:F2}  {message}");
+		Application.LogCallback print = (message, stack, type) => Console.WriteLine($"{Time.time,7:F2}  {message}");
+		Application.logMessageReceived += print;
 		scenes.register(missions.ToArray());
 		Host.load_scene("load_screen");
 		float wait = 0;
@@ -43,6 +44,7 @@ public static class Program
 			Host.step(1f / 60);
 		}
 		Console.WriteLine(scenes.summary());
+		Application.logMessageReceived -= print;
 		return 0;
 	}
 }
