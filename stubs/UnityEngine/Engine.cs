@@ -129,7 +129,6 @@ namespace UnityEngine
 		public void SetVector(string property, Vector4 v) => vectors[property] = v;
 		public Vector2 GetTextureOffset(string property) => offsets.TryGetValue(property, out Vector2 v) ? v : new Vector2();
 		public void SetTextureOffset(string property, Vector2 v) => offsets[property] = v;
-		public Vector2 GetTextureScale(string property) => scales.TryGetValue(property, out Vector2 v) ? v : new Vector2(1, 1);
 		public void SetTextureScale(string property, Vector2 v) => scales[property] = v;
 	}
 
@@ -176,10 +175,10 @@ namespace UnityEngine
 	{
 		public float volume = 1, pitch = 1;
 		public AudioClip clip;
-		public bool loop, isPlaying;
+		public bool loop;
 		[NonSerialized] public List<AudioClip> played = new List<AudioClip>();
-		public void Play() { isPlaying = true; played.Add(clip); }
-		public void Stop() => isPlaying = false;
+		public void Play() => played.Add(clip);
+		public void Stop() { }
 		public void PlayOneShot(AudioClip shot, float volume_scale = 1) => played.Add(shot);
 	}
 
