@@ -94,9 +94,10 @@ public class levels : MonoBehaviour
 
 	/// <summary>
 	/// The current mission becomes the last one, with its scripts off, and the next mission of the
-	/// scene's list starts; the list starts over after its end.
+	/// scene's list starts; the list starts over after its end. The flag is false at every call and
+	/// changes nothing here.
 	/// </summary>
-	public void next_mission(bool from_menu)
+	public void next_mission(bool unused)
 	{
 		mission_index = (mission_index + 1) % missions.Length;
 		start_mission(missions[mission_index]);
@@ -106,7 +107,7 @@ public class levels : MonoBehaviour
 	/// Ends the current mission as next_mission does and starts the tavern; the list goes on after
 	/// it (a tavern next in the list is this one).
 	/// </summary>
-	public void goto_tavern(bool from_menu)
+	public void goto_tavern(bool unused)
 	{
 		if (missions[(mission_index + 1) % missions.Length] == tavern) mission_index = (mission_index + 1) % missions.Length;
 		start_mission(tavern);

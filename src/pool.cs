@@ -158,7 +158,7 @@ public class pool : MonoBehaviour
 	}
 
 	/// <summary>An airbox: a boost, and a shield that keeps the hero's cooldown running for 3 s.</summary>
-	public void get_airbox(GameObject prefab, Vector3 pos, bool from_plane)
+	public void get_airbox(GameObject prefab, Vector3 pos, bool unused)
 	{
 		pickup(prefab, pos, () =>
 		{

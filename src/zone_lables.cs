@@ -22,7 +22,7 @@ public class zone_lables : MonoBehaviour
 		show(n.ToString());
 	}
 
-	public void race_final(bool win, bool from_ad)
+	public void race_final(bool win, bool unused)
 	{
 		show(win ? "race_win" : "race_lose");
 	}
