@@ -31,7 +31,11 @@ public class bike : MonoBehaviour
 		RB.isKinematic = false;
 		RB.velocity = velocity;
 		// Its rider no longer rides it (the duel's rival stops throwing bombs).
-		foreach (Transform t in transform) if (t.GetComponent<biker>()) t.GetComponent<biker>().biker_do = biker._biker_do.stay;
+		foreach (Transform t in transform)
+		{
+			biker rider = t.GetComponent<biker>();
+			if (rider) rider.biker_do = biker._biker_do.stay;
+		}
 		if (hit_effect) _S.POOL.add_hit_obstacle(transform.position + new Vector3(0, 0.5f, 0));
 		Debug.Log((this == _S.PL.Hero_bike ? "hero" : name.Replace("(Clone)", string.Empty)) + " crashed");
 	}

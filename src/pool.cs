@@ -152,7 +152,7 @@ public class pool : MonoBehaviour
 		pickup(long_boost_prefab, pos, () =>
 		{
 			_S.PL.Hero_bike.speed_UP = 1 + power;
-			mt06_bonus bonus = _S.LVLS.current_mission ? _S.LVLS.current_mission.GetComponent<mt06_bonus>() : null;
+			mt06_bonus bonus = current_bonus();
 			if (bonus) bonus.start_x = pos.x;
 		});
 	}
@@ -197,6 +197,12 @@ public class pool : MonoBehaviour
 			npc.life = 0;
 			npc.death_vel = (npc.transform.position - pos).normalized * 5;
 		}
+	}
+
+	/// <summary>The bonus mission, when it is the current one.</summary>
+	private static mt06_bonus current_bonus()
+	{
+		return _S.LVLS.current_mission ? _S.LVLS.current_mission.GetComponent<mt06_bonus>() : null;
 	}
 
 	private static float flat(Vector3 v)
@@ -249,7 +255,7 @@ public class pool : MonoBehaviour
 			if (hero_bike.speed_UP > 0)
 			{
 				crash_wall(wall, true);
-				mt06_bonus bonus = _S.LVLS.current_mission ? _S.LVLS.current_mission.GetComponent<mt06_bonus>() : null;
+				mt06_bonus bonus = current_bonus();
 				if (bonus) bonus.cur_wall++;
 			}
 			else
