@@ -52,9 +52,10 @@ public class bike : MonoBehaviour
 		speed_UP = Mathf.MoveTowards(speed_UP, 0, Time.deltaTime * 0.5f);
 		cur_speed_UP = Mathf.Lerp(cur_speed_UP, Mathf.Clamp(speed_UP, -1, 1), Time.deltaTime * 5);
 		Vector3 old_pos = transform.position;
-		if (movement_enable && !is_crashed)
+		if (!is_crashed)
 		{
-			cur_movement_speed = Mathf.Lerp(cur_movement_speed, _S.LVLS.cur_lvl_speed * (1 + cur_speed_UP * 0.5f), Time.deltaTime * 2);
+			// With its movement off the bike brakes: it rolls on as its speed falls toward 0.
+			cur_movement_speed = Mathf.Lerp(cur_movement_speed, movement_enable ? _S.LVLS.cur_lvl_speed * (1 + cur_speed_UP * 0.5f) : 0, Time.deltaTime * 2);
 			float off = transform.position.z - anji.way_V3_by_X(transform.position.x).z;
 			if ((off > road_half_width && movement_angle < 0) || (off < -road_half_width && movement_angle > 0)) movement_angle = -movement_angle;
 			cur_movement_angle = Mathf.Lerp(cur_movement_angle, movement_angle, Time.deltaTime * 5);

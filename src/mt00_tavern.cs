@@ -14,6 +14,7 @@ public class mt00_tavern : MonoBehaviour
 		_S.PL.HeroBikeT.position = new Vector3(0, _S.PL.HeroBikeT.position.y, 0);
 		_S.LVLS.clear_levels();
 		_S.PL.Hero_bike.movement_enable = false;
+		_S.PL.Hero_bike.cur_movement_speed = 0;
 		// The hero starts afresh here: a race's finish leaves him invulnerable (god).
 		_S.PL.Hero_bike.god = false;
 		_S.PL.controlable = false;

@@ -14,6 +14,7 @@ public class bonus_lava_walls_tests
 	{
 		play.place_hero(-20, 0);
 		_S.PL.Hero_bike.movement_enable = false;
+		_S.PL.Hero_bike.cur_movement_speed = 0;
 	}
 
 	[Fact]

@@ -20,6 +20,7 @@ public class obstacle_tests
 		foreach (int p in pieces) _S.LVLS.Load_List.Add(race.GR_land[p]);
 		play.until(() => race.start_timer <= 0, 3);
 		race.opp_bike_S.movement_enable = false;
+		race.opp_bike_S.cur_movement_speed = 0;
 		return race;
 	}
 
@@ -87,6 +88,7 @@ public class obstacle_tests
 		obst_fish fish = find<obst_fish>();
 		hero_at(fish, 0.3f);
 		_S.PL.Hero_bike.movement_enable = false;
+		_S.PL.Hero_bike.cur_movement_speed = 0;
 		play.frames(10);
 		Assert.True(fish.fish_swim.gameObject.active);
 		Assert.True(play.until(() => lives == 2, 3) && fish.fish_jump.gameObject.active);

@@ -64,17 +64,17 @@ public class race_duel_bomb_tests
 	}
 
 	[Fact]
-	public void a_lost_race_offers_the_restart_only_when_an_ad_is_ready_else_kiwi_says_lose_race()
+	public void a_hero_finishing_right_behind_the_rival_loses_with_the_restart_offered_only_when_an_ad_is_ready_else_kiwi_says_lose_race()
 	{
 		play.start("tavern", "race");
 		foreach (bool ad in new[] { false, true })
 		{
 			_S.ADS.rewarded_ready = ad;
 			to_race();
-			play.place_hero(55, -1);
-			play.frames(1);
-			race().opp_bike_S.transform.position = new Vector3(57.5f, 0, 2);
-			play.seconds(2.2f);
+			// Held 8 before the finish in the rival's lane until the rival has finished, he rides in behind it.
+			bike rival = race().opp_bike_S;
+			Assert.True(play.until(() => { play.place_hero(race().last_ground_X - 8, rival.transform.position.z); return !rival.movement_enable; }, 20));
+			play.seconds(3);
 			Assert.Equal(ad, _S.NUI.elements.race_restart4ad[0].status);
 			Assert.Equal(!ad, _S.NUI.elements.take_crown[0].status);
 			back_to_tavern();

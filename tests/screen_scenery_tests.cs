@@ -19,6 +19,7 @@ public class screen_scenery_tests
 		plane_enemy E = find<plane_enemy>();
 		_S.LVLS.current_mission.GetComponent<mt07_lava>().enabled = false;
 		_S.PL.Hero_bike.movement_enable = false;
+		_S.PL.Hero_bike.cur_movement_speed = 0;
 		play.place_hero(E.transform.position.x - 5, E.engines[i].en_GO.transform.position.z);
 		_S.PL.current_zone = anji.cod(lvl);
 		E.gameObject.active = false;
