@@ -569,9 +569,7 @@ public static class scenes
 		B.tower_sc_X = curve(0, 0, 1, 1);
 		B.tower_sc_Y = curve(0, 0, 1, 1.2f);
 		B.basket = mesh_go("basket", basket.transform).transform;
-		// The tower waits 50 below, out of reach of the bikes that the script tests against it
-		// from halfway through the flight, until the basket lands.
-		B.sand_tower = mesh_go("sand_tower", basket.transform, 0, -50, 0).transform;
+		B.sand_tower = mesh_go("sand_tower", basket.transform).transform;
 		B.crash = mesh_go("crash", basket.transform).transform;
 
 		GameObject hell = go("lava_hole", g.transform, 14, 0, -2);

@@ -95,9 +95,9 @@ public class obst_basket : MonoBehaviour {
 				// Four per second, so the tower grows in about a quarter second.
 				hit += Time.deltaTime*4;
 			} 
-			// Tower contact is tested from halfway through the flight; break_tower being 0 limits
+			// Tower contact is tested once the tower stands; break_tower being 0 limits
 			// it to one collapse.
-			if (hit > 0.5f & break_tower == 0) {
+			if (hit > 1 & break_tower == 0) {
 				if (sand_tower.position.x < _S.cam_root.transform.position.x - 15) {
 					gameObject.active = false;
 				} 

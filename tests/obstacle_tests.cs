@@ -101,6 +101,7 @@ public class obstacle_tests
 		race(1);
 		obst_basket basket = find<obst_basket>();
 		hero_at(basket, -1.5f);
+		// The bike that knocked it keeps its lives through the flight, though it rides by the tower's place.
 		Assert.True(play.until(() => logged("score sand_tower +100"), 2) && lives == 3);
 		Assert.True(basket.sand_tower.gameObject.active && basket.sand_tower.position.x > basket.transform.position.x + 5);
 		Assert.True(play.until(() => basket.break_tower > 0, 2) && lives == 2);
