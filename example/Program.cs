@@ -19,7 +19,7 @@ public static class Program
 			else if (args[i] == "--seed") seed = int.Parse(args[++i]);
 			else missions.Add(args[i]);
 		}
-		if (missions.Count == 0) missions.AddRange(new[] { "tavern", "race", "train", "bonus", "lava", "duel", "general" });
+		if (missions.Count == 0) missions.AddRange(scenes.mission_names);
 		string problem = scenes.check(missions);
 		if (problem != null)
 		{

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// </summary>
 public static class scenes
 {
-	static readonly string[] mission_names = { "tavern", "race", "train", "bonus", "lava", "duel", "general" };
+	internal static readonly string[] mission_names = { "tavern", "race", "train", "bonus", "lava", "duel", "general" };
 	static string[] missions = { "tavern" };
 
 	public static void register(params string[] mission_list)

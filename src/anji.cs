@@ -52,7 +52,7 @@ public class anji
 		for (int i = 1; i < way.Count; i++)
 		{
 			if (x > way[i].x) continue;
-			float t = Mathf.Clamp01((x - way[i - 1].x) / Mathf.Max(way[i].x - way[i - 1].x, 0.001f));
+			float t = Mathf.Clamp01((x - way[i - 1].x) / (way[i].x - way[i - 1].x));
 			if (smooth) t = Hermite(0, 1, t);
 			return new Vector3(x, Mathf.Lerp(way[i - 1].y, way[i].y, t), Mathf.Lerp(way[i - 1].z, way[i].z, t));
 		}

@@ -62,7 +62,7 @@ public class levels : MonoBehaviour
 		way.Add(piece.transform.position + new Vector3(piece_length, 0, 0));
 		ground_build_x += piece_length;
 		set_up(piece.transform);
-		if (current_mission) current_mission.SendMessage("AfterLoad");
+		current_mission.SendMessage("AfterLoad");
 	}
 
 	/// <summary>

@@ -61,7 +61,7 @@ public class mt09_general : MonoBehaviour
 		pain = Mathf.Max(0, pain - Time.deltaTime);
 		if (_GS.gen_cur_lifes < 1)
 		{
-			if (end_timer == 0) foreach (mt09_eyes eye in eyes) if (eye) eye.transform.parent = null;
+			if (end_timer == 0) foreach (mt09_eyes eye in eyes) eye.transform.parent = null;
 			end_timer += Time.deltaTime;
 			if (end_timer > 2)
 			{

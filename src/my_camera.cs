@@ -41,7 +41,7 @@ public class my_camera : MonoBehaviour
 		cur_ang = Mathf.Lerp(cur_ang, camera_ang, Time.deltaTime * 3);
 		shake.phase = Mathf.Max(0, shake.phase - Time.deltaTime * 2);
 		Vector3 target = look_at_pos;
-		if (look_at == _look_at.Hero && _S.PL.HeroBikeT) target = _S.PL.HeroBikeT.position;
+		if (look_at == _look_at.Hero) target = _S.PL.HeroBikeT.position;
 		transform.position = new Vector3(target.x, 0, target.z);
 		if (shake.phase > 0) transform.position += new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f), 0) * shake.phase * 0.3f;
 		transform.eulerAngles = new Vector3(0, cur_ang, 0);

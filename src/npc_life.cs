@@ -9,7 +9,7 @@ public class npc_life : MonoBehaviour
 
 	private void Update()
 	{
-		if (life <= 0 || !_S.PL.HeroBikeT || _S.PL.Hero_bike.crashed()) return;
+		if (life <= 0 || _S.PL.Hero_bike.crashed()) return;
 		Vector3 d = transform.position - _S.PL.HeroBikeT.position;
 		if (new Vector2(d.x, d.z).magnitude < 0.8f)
 		{

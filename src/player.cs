@@ -87,7 +87,7 @@ public class player : MonoBehaviour
 	private void Update()
 	{
 		press = Input.GetMouseButtonDown(0);
-		if (press && controlable && Hero_bike) Hero_bike.movement_angle = Hero_bike.movement_angle > 0 ? -45 : 45;
+		if (press && controlable) Hero_bike.movement_angle = Hero_bike.movement_angle > 0 ? -45 : 45;
 		foreach (_bikers b in bikers)
 		{
 			if (!b.AI || !b.GO || UnityEngine.Random.Range(0, 90) != 0) continue;

@@ -39,7 +39,7 @@ public class pool : MonoBehaviour
 	/// <summary>An inactive copy of the prefab made before, or a new one, shown at the point.</summary>
 	private GameObject get(GameObject prefab, Vector3 pos)
 	{
-		GameObject GO = made.Find(g => g && !g.active && g.name == prefab.name + "(Clone)");
+		GameObject GO = made.Find(g => !g.active && g.name == prefab.name + "(Clone)");
 		if (!GO)
 		{
 			GO = (GameObject)Instantiate(prefab);
@@ -219,7 +219,6 @@ public class pool : MonoBehaviour
 			GO.active = false;
 			timers.Remove(GO);
 		}
-		if (!_S.PL.HeroBikeT) return;
 		Transform hero = _S.PL.HeroBikeT;
 		bike hero_bike = _S.PL.Hero_bike;
 		foreach (KeyValuePair<GameObject, Action> p in new List<KeyValuePair<GameObject, Action>>(pickups))

@@ -17,7 +17,7 @@ namespace UnityEngine
 		public static int width = 1920, height = 1080;
 	}
 
-	public enum LogType { Error, Assert, Warning, Log, Exception }
+	public enum LogType { Log }
 
 	public static class Application
 	{
@@ -39,13 +39,8 @@ namespace UnityEngine
 	public static class PlayerPrefs
 	{
 		internal static readonly Dictionary<string, object> values = new Dictionary<string, object>();
-		public static bool HasKey(string key) => values.ContainsKey(key);
 		public static int GetInt(string key, int fallback = 0) => values.TryGetValue(key, out object v) && v is int i ? i : fallback;
-		public static float GetFloat(string key, float fallback = 0) => values.TryGetValue(key, out object v) && v is float f ? f : fallback;
-		public static string GetString(string key, string fallback = "") => values.TryGetValue(key, out object v) && v is string s ? s : fallback;
 		public static void SetInt(string key, int value) => values[key] = value;
-		public static void SetFloat(string key, float value) => values[key] = value;
-		public static void SetString(string key, string value) => values[key] = value;
 		public static void Save() { }
 	}
 
@@ -178,7 +173,6 @@ namespace UnityEngine
 		public bool loop;
 		[NonSerialized] public List<AudioClip> played = new List<AudioClip>();
 		public void Play() => played.Add(clip);
-		public void Stop() { }
 		public void PlayOneShot(AudioClip shot, float volume_scale = 1) => played.Add(shot);
 	}
 

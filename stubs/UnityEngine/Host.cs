@@ -53,7 +53,6 @@ namespace UnityEngine
 		public static void press() => mouse_down = true;
 		public static void key(KeyCode k) => keys.Add(k);
 		public static void tilt(Vector3 acceleration) => Input.acceleration = acceleration;
-		public static void screen(int width, int height) { Screen.width = width; Screen.height = height; }
 
 		/// <summary>Fresh time, input and saved preferences, for a new run in the same process.</summary>
 		public static void reset()
