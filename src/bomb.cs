@@ -264,13 +264,14 @@ public class bomb : MonoBehaviour
                     mt08_duel mt08 = _S.LVLS.current_mission.GetComponent<mt08_duel>();
                     if (mt08)
                     {
-                        if (mt08.opponent)
+                        if (mt08.opponent && banged == 0)
                         {
                             if (!quavevan.GO_in_list(excludes, quavevan.bbike(mt08.opponent)))
                             {
                                 // The duel hit box stretches 1.66 of hit_range across z and covers
                                 // the bomb's x only while the opponent is up to hit_range behind
-                                // it. This differs from the radius test in check_duel_opponent.
+                                // it. This differs from the radius test in check_duel_opponent,
+                                // which a bomb that has exploded this frame has already had.
                                 if (Mathf.Abs(mt08.opponent.transform.position.z - transform.position.z) < hit_range * 1.66f & mt08.opponent.transform.position.x < transform.position.x & mt08.opponent.transform.position.x + hit_range > transform.position.x)
                                 {
                                     mt08.cur_life--;
@@ -571,10 +572,11 @@ public class bomb : MonoBehaviour
     /// <summary>
     /// Order matters: the megabomb effect and the duel and wall checks run first, then the pooled
     /// explosion is spawned and given the same exclude list. banged is set last so the bomb starts
-    /// its hide-and-disable countdown.
+    /// its hide-and-disable countdown. A bomb that has already exploded does not explode again.
     /// </summary>
     public void bang()
     {
+        if (banged > 0) return;
         check_megabomb();
         check_duel_opponent();
         check_obstacles();

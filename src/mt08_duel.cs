@@ -196,12 +196,13 @@ public class mt08_duel : MonoBehaviour {
                     // The held bomb trails above the rival, raised by half its scale.
                     opponent_bomb.transform.position = Vector3.Lerp(opponent_bomb.transform.position, opponent.transform.position + new Vector3(0,0.65f + opponent_bomb.transform.localScale.x*0.5f,0), Time.deltaTime*10);
 
-                    // If the rival stops riding, the bomb is hidden and both phases restart.
+                    // If the rival stops riding, the bomb is hidden and both phases restart, left at 1 this frame.
                     if (opp_biker_S.biker_do != biker._biker_do.ride_bike)
                     {
                         opponent_bomb.active = false;
                         bomb_wait_phase = 1;
                         bomb_drop_phase = 1;
+                        return;
                     }
 
                 }

@@ -21,9 +21,7 @@ public class mt09_sword_hit : MonoBehaviour {
 				transform.GetChild(i).GetComponent<ParticleSystem>().startColor = _S.LVLS.zone_theme[_S.LVLS.cur_zone_Ground_Mat].dirt_color;
 			}
 		} else {
-			if(_S.cam_root_s.camera_ang == 180f) {
-				transform.GetChild(3).gameObject.active = false;
-			}
+			transform.GetChild(3).gameObject.active = _S.cam_root_s.camera_ang != 180f;
 		}
 		realLife = 0f;
 		wave_t = 5f;

@@ -151,8 +151,9 @@ public class npc_scared : MonoBehaviour
 			float num3 = 1.5f;
 			// Living skeletons queue behind at 1.5, 2.6, 3.7... units, in front when running top,
 			// behind when running bottom.
-			for (int k = 0; k < num2; k++)
+			for (int k = 0; k < 5; k++)
 			{
+				if (persecutors[k].GetComponent<npc_life>().life <= 0f) continue;
 				float num4 = 1f;
 				if (npc_do == _npc_do.run_top)
 				{

@@ -10,7 +10,7 @@ public class obstacle_tests
 	/// A race whose ground is the plain start piece, then these pieces of the race (1 obstacles at
 	/// x 15, 2 villager), run until it starts; the rival waits at the start.
 	/// </summary>
-	static mt04_race race(params int[] pieces)
+	internal static mt04_race race(params int[] pieces)
 	{
 		play.start("tavern", "race");
 		Host.press();
@@ -131,6 +131,11 @@ public class obstacle_tests
 		Transform v = villager.transform;
 		Assert.True(v.position.x > 25.5f);
 		for (int i = 0; i < 5; i++) Assert.Equal(v.position.x - 1.5f - 1.1f * i, villager.persecutors[i].transform.position.x, 0.1);
+		// Killed first, the nearest ones leave the line: the living close up behind the villager.
+		hero_at(villager.persecutors[0].transform);
+		play.frames(2);
+		var living = villager.persecutors.Where(s => s.GetComponent<npc_life>().life > 0).ToList();
+		for (int i = 0; i < living.Count; i++) Assert.Equal(v.position.x - 1.5f - 1.1f * i, living[i].transform.position.x, 0.1);
 		foreach (GameObject s in villager.persecutors)
 		{
 			hero_at(s.transform);

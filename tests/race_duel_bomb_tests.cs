@@ -146,6 +146,28 @@ public class race_duel_bomb_tests
 	}
 
 	[Fact]
+	public void a_bomb_explodes_once_between_two_skeletons_and_once_when_it_runs_out_beside_the_rival()
+	{
+		obstacle_tests.race(2);
+		npc_scared villager = Object.FindObjectsOfType<npc_scared>()[0];
+		play.frames(30);
+		Vector3 between = (villager.persecutors[1].transform.position + villager.persecutors[2].transform.position) * 0.5f;
+		bomb_at(between + new Vector3(0, 0.5f, 0), false, bomb._Btype.directed, Vector3.zero);
+		play.frames(1);
+		Assert.Single(Object.FindObjectsOfType<bang>());
+
+		play.start("tavern", "duel");
+		_S.PL.help.main_game = true;
+		_S.PL.current_zone = _S.PL.current_zone_part = anji.cod(3);
+		Host.press();
+		play.frames(2);
+		mt08_duel D = duel();
+		bomb_at(D.opponent.transform.position + new Vector3(0.5f, 0, 0), false, bomb._Btype.directed, Vector3.zero).life = 0.01f;
+		play.frames(1);
+		Assert.Equal(2, D.cur_life);
+	}
+
+	[Fact]
 	public void a_duel_past_level_9_has_walls_and_megabombs_and_a_megabomb_takes_two_rival_lives_but_never_below_zero()
 	{
 		play.start("tavern", "duel");
