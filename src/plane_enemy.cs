@@ -53,11 +53,11 @@ public class plane_enemy : MonoBehaviour
 	private void OnEnable()
 	{
 		ASplaneLoop.volume = 0f;
-		base.transform.localScale = new Vector3(1f, 1f, 1f);
-		base.transform.eulerAngles = default(Vector3);
+		transform.localScale = new Vector3(1f, 1f, 1f);
+		transform.eulerAngles = Vector3.zero;
 		canon_max_culldown = 1f;
 		canon_bullets_max = 3;
-		if ((bool)_S.PL)
+		if (_S.PL)
 		{
 			int lvl_plane = _S.PL.get_lvl_plane();
 			// Plane level sets the burst size and pause: below 4 bursts equal the level, at least
@@ -95,7 +95,7 @@ public class plane_enemy : MonoBehaviour
 				engines[i].life = 20;
 				engines[i].hit = 1f;
 				engines[i].PS.emissionRate = 0f;
-				((Component)engines[i].vint).gameObject.active = true;
+				engines[i].vint.gameObject.active = true;
 				engines[i].en_GO.active = false;
 				if ((i == 0 || i == 5) && lvl_plane > 1)
 				{
@@ -117,7 +117,7 @@ public class plane_enemy : MonoBehaviour
 		turrel_ang = 0f;
 		turrel_ang_go = -90f;
 		canon.localScale = new Vector3(1f, 0f, 1f);
-		((Component)((Component)this).transform.GetChild(0)).GetComponent<ParticleSystem>().emissionRate = 0f;
+		transform.GetChild(0).GetComponent<ParticleSystem>().emissionRate = 0f;
 		canonPS.Clear();
 		canonPS.enableEmission = false;
 		canon_culldown = 0f;
@@ -134,7 +134,7 @@ public class plane_enemy : MonoBehaviour
 	{
 		string tag = "Untagged";
 		// Only targetable while near ground height and within 10 units ahead of the bike.
-		if (base.transform.position.y > -0.5f & (base.transform.position.y < 1.05f & base.transform.position.x - 10f < _S.PL.HeroBikeT.position.x & base.transform.position.x > _S.PL.HeroBikeT.position.x))
+		if (transform.position.y > -0.5f & (transform.position.y < 1.05f & transform.position.x - 10f < _S.PL.HeroBikeT.position.x & transform.position.x > _S.PL.HeroBikeT.position.x))
 		{
 			tag = "ene_target";
 			if (shot_enable)
@@ -155,75 +155,73 @@ public class plane_enemy : MonoBehaviour
 			turrel_timer = Mathf.Clamp(turrel_timer - Time.deltaTime * 5f, -1f, 4f);
 		}
 		// The turret counts as raised only once turrel_timer goes past 3, reaching full at 4.
-		float num = Mathf.Clamp01(turrel_timer - 3f);
+		float raise = Mathf.Clamp01(turrel_timer - 3f);
 		turrel_ang = 0f;
-		if (num > 0f)
+		if (raise > 0f)
 		{
-			turrel_ang = Mathf.Atan2(turrel.position.x - _S.PL.HeroBikeT.position.x, turrel.position.z - _S.PL.HeroBikeT.position.z) * 57.29578f - 90f;
+			turrel_ang = Mathf.Atan2(turrel.position.x - _S.PL.HeroBikeT.position.x, turrel.position.z - _S.PL.HeroBikeT.position.z) * Mathf.Rad2Deg - 90f;
 		}
-		int num2 = 0;
-		_engine[] array = engines;
-		foreach (_engine obj in array)
+		int engines_left = 0;
+		foreach (_engine engine in engines)
 		{
-			if (!obj.en_GO.active || !((Component)obj.vint).gameObject.active)
+			if (!engine.en_GO.active || !engine.vint.gameObject.active)
 			{
 				continue;
 			}
-			((Component)obj.vint).tag = tag;
-			obj.vint.localEulerAngles = new Vector3(0f, -90f, Mathf.Repeat(Time.time * 1000f, 360f));
-			if (obj.hit > 1f)
+			engine.vint.tag = tag;
+			engine.vint.localEulerAngles = new Vector3(0f, -90f, Mathf.Repeat(Time.time * 1000f, 360f));
+			if (engine.hit > 1f)
 			{
-				obj.hit -= Time.deltaTime * 35f;
-				if (obj.hit < 1f)
+				engine.hit -= Time.deltaTime * 35f;
+				if (engine.hit < 1f)
 				{
-					obj.hit = 1f;
+					engine.hit = 1f;
 				}
 			}
 			if (tag == "ene_target")
 			{
-				Transform[] plane_shot_root = _S.POOL.plane_shot_root;
-				foreach (Transform transform in plane_shot_root)
+				foreach (Transform shot in _S.POOL.plane_shot_root)
 				{
-					if (!((Component)transform).gameObject.active)
+					if (!shot.gameObject.active)
 					{
 						continue;
 					}
 					if (_S.PL.temp_hotkeys & Input.GetKeyDown(KeyCode.Backspace))
 					{
-						obj.life = 0;
-						obj.hit = 10f;
-						((Component)transform).gameObject.active = false;
-						_S.POOL.add_hit_obstacle(obj.en_GO.transform.position);
+						engine.life = 0;
+						engine.hit = 10f;
+						shot.gameObject.active = false;
+						_S.POOL.add_hit_obstacle(engine.en_GO.transform.position);
 					}
 					// Hit test uses x and z only, with the shot offset by 0.5 on x and a 0.8
 					// radius.
-					if (new Vector2(obj.en_GO.transform.position.x - transform.position.x - 0.5f, obj.en_GO.transform.position.z - transform.position.z).magnitude < 0.8f)
+					if (new Vector2(engine.en_GO.transform.position.x - shot.position.x - 0.5f, engine.en_GO.transform.position.z - shot.position.z).magnitude < 0.8f)
 					{
-						obj.hit = 10f;
-						((Component)transform).gameObject.active = false;
-						obj.life--;
+						engine.hit = 10f;
+						shot.gameObject.active = false;
+						engine.life--;
 						// Pitch rises 0.05 per hit taken, e.g. 1.5 after 10 hits.
-						_S.AU.play_speed(_S.AU.PLANE.ene_hit, 1f + (float)(20 - obj.life) * 0.05f);
-						_S.POOL.add_hit_obstacle(obj.en_GO.transform.position);
+						_S.AU.play_speed(_S.AU.PLANE.ene_hit, 1f + (20 - engine.life) * 0.05f);
+						_S.POOL.add_hit_obstacle(engine.en_GO.transform.position);
 					}
 				}
 			}
 			// An engine at zero life explodes once: hiding vint makes the loop skip it afterwards.
-			if (obj.life < 1)
+			if (engine.life < 1)
 			{
 				anji.add_cur_score("bang_plane_motor");
-				_S.POOL.add_bang(obj.en_GO.transform.position, big: true, monetas: false);
-				obj.PS.emissionRate = 25f;
-				((Component)obj.vint).gameObject.active = false;
-				obj.hit = 3f;
+				_S.POOL.add_bang(engine.en_GO.transform.position, big: true, monetas: false);
+				engine.PS.emissionRate = 25f;
+				engine.vint.gameObject.active = false;
+				engine.hit = 3f;
 			}
 			else
 			{
-				num2++;
+				engines_left++;
 			}
-			((Renderer)obj.MR).material.SetColor("_TintColor", new Color(obj.hit, 1f, 1f));
+			engine.MR.material.SetColor("_TintColor", new Color(engine.hit, 1f, 1f));
 		}
-		if (num2 == 0)
+		if (engines_left == 0)
 		{
 			// Relies on dead_timer being exactly 1 only on the first frame with all engines down.
 			if (dead_timer == 1f)
@@ -236,10 +234,9 @@ public class plane_enemy : MonoBehaviour
 			}
 			else
 			{
-				_engine[] array2 = engines;
-				foreach (_engine obj2 in array2)
+				foreach (_engine engine in engines)
 				{
-					obj2.PS.emissionRate = 0f;
+					engine.PS.emissionRate = 0f;
 				}
 			}
 		}
@@ -247,12 +244,12 @@ public class plane_enemy : MonoBehaviour
 		{
 			// While the cannon is mostly lowered the cooldown is held at 2 seconds, so it never
 			// fires as soon as it rises.
-			if (num < 0.1f)
+			if (raise < 0.1f)
 			{
 				canon_culldown = 2f;
 			}
 			canon_culldown -= Time.deltaTime;
-			if (canon_culldown < 0f && num == 1f)
+			if (canon_culldown < 0f && raise == 1f)
 			{
 				turrel_timer = 3.5f;
 				canon_bullets_cur--;
@@ -272,9 +269,9 @@ public class plane_enemy : MonoBehaviour
 			}
 			turrel_ang_go = Mathf.Lerp(turrel_ang_go, turrel_ang, Time.deltaTime * 5f);
 			turrel.localEulerAngles = new Vector3(-90f, turrel_ang_go, 0f);
-			canon.localScale = new Vector3(1f, num, 1f);
+			canon.localScale = new Vector3(1f, raise, 1f);
 		}
-		if (num2 == 0 & (bool)_S.LVLS && (bool)_S.LVLS.current_mission && (bool)_S.LVLS.current_mission.GetComponent<mt10_flight>() && _S.LVLS.current_mission.GetComponent<mt10_flight>().boss_crash <= 0f)
+		if (engines_left == 0 & _S.LVLS && _S.LVLS.current_mission && _S.LVLS.current_mission.GetComponent<mt10_flight>() && _S.LVLS.current_mission.GetComponent<mt10_flight>().boss_crash <= 0f)
 		{
 			_S.LVLS.current_mission.GetComponent<mt10_flight>().boss_crash = 0.01f;
 		}
@@ -283,11 +280,11 @@ public class plane_enemy : MonoBehaviour
 			return;
 		}
 		float to = 0f;
-		if (num2 > 0 & base.transform.position.z > -5f && base.transform.position.z < 5f)
+		if (engines_left > 0 & transform.position.z > -5f && transform.position.z < 5f)
 		{
 			// Loop volume fades linearly with x distance from the camera, silent beyond about 13.3
 			// units.
-			to = Mathf.Clamp01(1f - Mathf.Abs(base.transform.position.x - _S.cam_root.transform.position.x) * 0.075f);
+			to = Mathf.Clamp01(1f - Mathf.Abs(transform.position.x - _S.cam_root.transform.position.x) * 0.075f);
 		}
 		if (!_S.PL.enable_sound)
 		{
