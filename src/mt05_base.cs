@@ -27,7 +27,7 @@ public class mt05_base : MonoBehaviour
 		}
 		if (!this.Tparent)
 		{
-			base.transform.GetChild(2).gameObject.active = false;
+			transform.GetChild(2).gameObject.active = false;
 		}
 	}
 
@@ -35,7 +35,7 @@ public class mt05_base : MonoBehaviour
 	{
 		if (this.anim_speed > 0f)
 		{
-			base.transform.GetChild(0).GetComponent<MeshRenderer>().material.SetTextureOffset("_MainTex", new Vector2(0f, Mathf.Repeat(-base.transform.position.x * 0.35f * this.anim_speed, 1f)));
+			transform.GetChild(0).GetComponent<MeshRenderer>().material.SetTextureOffset("_MainTex", new Vector2(0f, Mathf.Repeat(-transform.position.x * 0.35f * this.anim_speed, 1f)));
 		}
 		if (!this.Tparent)
 		{
@@ -49,9 +49,9 @@ public class mt05_base : MonoBehaviour
 			this.speed = Mathf.Lerp(this.speed, this.speed_need, Time.deltaTime * 3f);
 			// The turn target is the Z error clamped to ±1, times 2.5. The yaw below multiplies by
 			// -9, so a 2.5 turn gives -22.5°.
-			this.turn_ang = Mathf.Lerp(this.turn_ang, Mathf.Clamp(this.z_coord - base.transform.position.z, -1f, 1f) * 2.5f + Mathf.Sin(this.z_offset * 360f * 0.017453292f) * 0.5f, this.speed * Time.deltaTime * 0.5f);
-			base.transform.position += new Vector3(0.9f * this.speed * Time.deltaTime, 0f, this.speed * this.turn_ang * 0.2f * Time.deltaTime);
-			base.transform.eulerAngles = new Vector3(0f, this.turn_ang * -9f, 0f);
+			this.turn_ang = Mathf.Lerp(this.turn_ang, Mathf.Clamp(this.z_coord - transform.position.z, -1f, 1f) * 2.5f + Mathf.Sin(this.z_offset * 360f * Mathf.Deg2Rad) * 0.5f, this.speed * Time.deltaTime * 0.5f);
+			transform.position += new Vector3(0.9f * this.speed * Time.deltaTime, 0f, this.speed * this.turn_ang * 0.2f * Time.deltaTime);
+			transform.eulerAngles = new Vector3(0f, this.turn_ang * -9f, 0f);
 		}
 		else
 		{
@@ -66,17 +66,17 @@ public class mt05_base : MonoBehaviour
 			{
 				this.z_offset = 1f;
 			}
-			this.turn_ang = Mathf.Lerp(this.turn_ang, Mathf.Clamp(this.z_coord - base.transform.position.z, -1f, 1f) * 2.5f + Mathf.Sin(this.z_offset * 360f * 0.017453292f) * 0.5f, this.speed * Time.deltaTime * 0.5f);
-			base.transform.position += new Vector3(0.9f * this.speed * Time.deltaTime, 0f, this.speed * this.turn_ang * 0.2f * Time.deltaTime);
+			this.turn_ang = Mathf.Lerp(this.turn_ang, Mathf.Clamp(this.z_coord - transform.position.z, -1f, 1f) * 2.5f + Mathf.Sin(this.z_offset * 360f * Mathf.Deg2Rad) * 0.5f, this.speed * Time.deltaTime * 0.5f);
+			transform.position += new Vector3(0.9f * this.speed * Time.deltaTime, 0f, this.speed * this.turn_ang * 0.2f * Time.deltaTime);
 			// X is overwritten after the move, which pins the part exactly part_length (3.5)
 			// behind its parent.
-			base.transform.position = new Vector3(this.Tparent.transform.position.x - this.part_length, base.transform.position.y, base.transform.position.z);
-			base.transform.eulerAngles = new Vector3(0f, this.turn_ang * -9f, 0f);
-			Transform pp = this.Tparent.GetChild(1);
+			transform.position = new Vector3(this.Tparent.transform.position.x - this.part_length, transform.position.y, transform.position.z);
+			transform.eulerAngles = new Vector3(0f, this.turn_ang * -9f, 0f);
+			Transform hook = this.Tparent.GetChild(1);
 
-			// 57.29578 converts radians to degrees. The aim is clamped to ±45°.
-			float m_angle_here = Mathf.Clamp(Mathf.Atan2(pp.position.x - base.transform.GetChild(2).position.x, pp.position.z - base.transform.GetChild(2).position.z) * 57.29578f - 90f, -45f, 45f);
-			base.transform.GetChild(2).eulerAngles = new Vector3(270f, m_angle_here, 0f);
+			// The aim is clamped to ±45°.
+			float m_angle_here = Mathf.Clamp(Mathf.Atan2(hook.position.x - transform.GetChild(2).position.x, hook.position.z - transform.GetChild(2).position.z) * Mathf.Rad2Deg - 90f, -45f, 45f);
+			transform.GetChild(2).eulerAngles = new Vector3(270f, m_angle_here, 0f);
 		}
 		if (!this.heroBike)
 		{
@@ -85,45 +85,45 @@ public class mt05_base : MonoBehaviour
 		else
 		{
 			// Half-extents of the hit box. The lead widens X to 2.4 when the hero is ahead of it.
-			Vector3 veloc_offset = new Vector3(2f, 1f, 1.8f);
+			Vector3 hit_box = new Vector3(2f, 1f, 1.8f);
 			float fix_Z_P = this.z_coord;
 			// z_coord is used as the box centre only when it lies within 1 unit of the part.
-			if (Mathf.Abs(fix_Z_P - base.transform.position.z) > 1f || !this.Tparent)
+			if (Mathf.Abs(fix_Z_P - transform.position.z) > 1f || !this.Tparent)
 			{
-				fix_Z_P = base.transform.position.z;
+				fix_Z_P = transform.position.z;
 			}
-			if (!this.Tparent & heroBike.transform.position.x > base.transform.position.x)
+			if (!this.Tparent & heroBike.transform.position.x > transform.position.x)
 			{
-				veloc_offset = new Vector3(2.4f, 1f, 1.8f);
+				hit_box = new Vector3(2.4f, 1f, 1.8f);
 			}
 			// Hits are tested only while the hero bike's rigidbody is kinematic and its meshes are
 			// shown.
 			if (_S.PL.Hero_bike.MeshsOn && heroBike.GetComponent<Rigidbody>().isKinematic)
 			{
-				if (Mathf.Abs(heroBike.transform.position.x - base.transform.position.x) < veloc_offset.x)
+				if (Mathf.Abs(heroBike.transform.position.x - transform.position.x) < hit_box.x)
 				{
-					if (Mathf.Abs(heroBike.transform.position.z - fix_Z_P) < veloc_offset.z)
+					if (Mathf.Abs(heroBike.transform.position.z - fix_Z_P) < hit_box.z)
 					{
-						if (Mathf.Abs(heroBike.transform.position.y - base.transform.position.y) < veloc_offset.y)
+						if (Mathf.Abs(heroBike.transform.position.y - transform.position.y) < hit_box.y)
 						{
 							// With no lives left and no cooldown running, contact crashes the
 							// bike.
 							if (_S.PL.hero_lifes.Count > 0 || _S.PL.Hero_bike.god_culldown > 0f)
 							{
-								if (!this.Tparent & heroBike.transform.position.x > base.transform.position.x + veloc_offset.x * 0.75f)
+								if (!this.Tparent & heroBike.transform.position.x > transform.position.x + hit_box.x * 0.75f)
 								{
 									this.MT05.try_hit_timer = 0.8f;
 									// Multiplying by 10000 and clamping gives the side as -1 or 1,
 									// and 0 only when positions are exactly equal.
-									float new_dir = Mathf.Clamp((heroBike.transform.position.x - base.transform.position.x) * 10000f, -1f, 1f);
-									heroBike.transform.position = new Vector3(base.transform.position.x + new_dir * veloc_offset.x, heroBike.transform.position.y, heroBike.transform.position.z);
+									float new_dir = Mathf.Clamp((heroBike.transform.position.x - transform.position.x) * 10000f, -1f, 1f);
+									heroBike.transform.position = new Vector3(transform.position.x + new_dir * hit_box.x, heroBike.transform.position.y, heroBike.transform.position.z);
 									_S.PL.Hero_bike.speed_UP = 1f;
 									_S.PL.Hero_bike.cur_speed_UP = 1f;
 								}
-								else if (Mathf.Abs(heroBike.transform.position.z - base.transform.position.z) > veloc_offset.z * 0.9f || (heroBike.transform.position.x > base.transform.position.x && this.Tparent))
+								else if (Mathf.Abs(heroBike.transform.position.z - transform.position.z) > hit_box.z * 0.9f || (heroBike.transform.position.x > transform.position.x && this.Tparent))
 								{
-									float new_dir = Mathf.Clamp((heroBike.transform.position.z - base.transform.position.z) * 10000f, -1f, 1f);
-									heroBike.transform.position = new Vector3(heroBike.transform.position.x, heroBike.transform.position.y, fix_Z_P + new_dir * veloc_offset.z * 1.05f);
+									float new_dir = Mathf.Clamp((heroBike.transform.position.z - transform.position.z) * 10000f, -1f, 1f);
+									heroBike.transform.position = new Vector3(heroBike.transform.position.x, heroBike.transform.position.y, fix_Z_P + new_dir * hit_box.z * 1.05f);
 									_S.PL.Hero_bike.drift_hold = 0f;
 									if (Mathf.Abs(_S.PL.Hero_bike.movement_angle - (new_dir * 45f)) < 20f)
 									{
@@ -138,10 +138,10 @@ public class mt05_base : MonoBehaviour
 								}
 								else
 								{
-									float new_dir = Mathf.Clamp((heroBike.transform.position.x - base.transform.position.x) * 10000f, -1f, 1f);
-									heroBike.transform.position = new Vector3(base.transform.position.x + new_dir * veloc_offset.x, heroBike.transform.position.y, heroBike.transform.position.z);
+									float new_dir = Mathf.Clamp((heroBike.transform.position.x - transform.position.x) * 10000f, -1f, 1f);
+									heroBike.transform.position = new Vector3(transform.position.x + new_dir * hit_box.x, heroBike.transform.position.y, heroBike.transform.position.z);
 									_S.PL.Hero_bike.speed_UP = new_dir;
-									if (heroBike.transform.position.x < base.transform.position.x)
+									if (heroBike.transform.position.x < transform.position.x)
 									{
 										_S.PL.Hero_bike.cur_movement_speed = 0f;
 									}

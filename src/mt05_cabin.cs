@@ -27,7 +27,7 @@ public class mt05_cabin : MonoBehaviour
 		if (_S.cam_root)
 		{
 			// Volume falls linearly with X distance from the camera and reaches 0 at 20 units.
-			float volume_to = Mathf.Clamp01(1f - Mathf.Abs(base.transform.position.x - _S.cam_root.transform.position.x) * 0.05f);
+			float volume_to = Mathf.Clamp01(1f - Mathf.Abs(transform.position.x - _S.cam_root.transform.position.x) * 0.05f);
 			if (!_S.PL.enable_sound)
 			{
 				volume_to = 0f;
@@ -35,12 +35,12 @@ public class mt05_cabin : MonoBehaviour
 			this.motor_loop.volume = volume_to;
 			// Pitch follows the X travelled per frame × 12, clamped to 0.85–1.15. Multiplying by
 			// timeScale lowers it in slow motion.
-			this.speed = Mathf.Lerp(this.speed, Mathf.Clamp((base.transform.position.x - this.old_X) * 12f, 0.85f, 1.15f), Time.deltaTime);
-			this.old_X = base.transform.position.x;
+			this.speed = Mathf.Lerp(this.speed, Mathf.Clamp((transform.position.x - this.old_X) * 12f, 0.85f, 1.15f), Time.deltaTime);
+			this.old_X = transform.position.x;
 			this.motor_loop.pitch = this.speed * Time.timeScale;
 		}
 		this.engineMR.material.SetTextureOffset("_MainTex", new Vector2(0f, Mathf.Repeat(-Time.time, 1f)));
 		this.engine.transform.localPosition = new Vector3(-0.65f, 1.644f + Mathf.Sin(Time.time * 30f) * 0.03f, 0f);
-		this.covsh_dirt_mesh.material.SetTextureOffset("_MainTex", new Vector2(Mathf.Repeat(base.transform.position.x * 0.2f, 1f), this.covsh_dirt_mesh.material.GetTextureOffset("_MainTex").y));
+		this.covsh_dirt_mesh.material.SetTextureOffset("_MainTex", new Vector2(Mathf.Repeat(transform.position.x * 0.2f, 1f), this.covsh_dirt_mesh.material.GetTextureOffset("_MainTex").y));
 	}
 }

@@ -34,7 +34,7 @@ public class mt09_foot_hit : MonoBehaviour {
 		// It disables itself after 1 second so it can be enabled again.
 		if(timer>1) {
 			timer = 0;
-			base.gameObject.active = false;
+			gameObject.active = false;
 		}
 	}
 }

@@ -11,15 +11,15 @@ public class wall_decor_offset : MonoBehaviour
     {
         if(this.side == _side.left)
         {
-            // Degrees to radians; sin of the camera yaw times offset, clamped to 0..offset, so
+            // Sin of the camera yaw times offset, clamped to 0..offset, so
             // left side only shifts forward, e.g. yaw 90 gives 2.5.
-            this.transform.localPosition = new Vector3(0.0f, 0.0f, Mathf.Clamp(Mathf.Sin(_S.cam_root.transform.eulerAngles.y * 0.01745329252f) * this.offset, 0.0f, this.offset));
+            this.transform.localPosition = new Vector3(0.0f, 0.0f, Mathf.Clamp(Mathf.Sin(_S.cam_root.transform.eulerAngles.y * Mathf.Deg2Rad) * this.offset, 0.0f, this.offset));
         }
         else
         {
             // Right side keeps only the negative half, -offset..0, so it shifts the other way when
             // yaw passes 180.
-            this.transform.localPosition = new Vector3(0.0f, 0.0f, Mathf.Clamp(Mathf.Sin(_S.cam_root.transform.eulerAngles.y * 0.01745329252f) * this.offset, -this.offset, 0.0f));
+            this.transform.localPosition = new Vector3(0.0f, 0.0f, Mathf.Clamp(Mathf.Sin(_S.cam_root.transform.eulerAngles.y * Mathf.Deg2Rad) * this.offset, -this.offset, 0.0f));
         }
     }
 }
