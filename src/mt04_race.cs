@@ -50,12 +50,12 @@ public class mt04_race : MonoBehaviour
 		{
 			_S.LVLS.clear_levels();
 			// Range(0, 4) on ints never returns 4, so the random angle is 0, 90, 180 or 270.
-			float ang = (float)(UnityEngine.Random.Range(0, 4) * 90);
+			float ang = UnityEngine.Random.Range(0, 4) * 90;
 
 			if (this.start_cam_angle != mt04_race._start_angle.random)
 			{
 				// Enum names must stay "deg<number>", or int.Parse throws here.
-				ang = (float)int.Parse(this.start_cam_angle.ToString().Replace("deg", string.Empty));
+				ang = int.Parse(this.start_cam_angle.ToString().Replace("deg", string.Empty));
 			}
 			
 			_S.cam_root_s.cam_2_angle(ang, false);
@@ -63,7 +63,7 @@ public class mt04_race : MonoBehaviour
 		this.opponent = _S.LVLS.last_mission.GetComponent<mt00_tavern>().opponent;
 		this.opp_bike_S = this.opponent.GetComponent<biker>().bike.GetComponent<bike>();
 		// Finish X for the default 3 pieces: (3 + 1) * 15 - 1 = 59.
-		this.last_ground_X = (float)(this.ground_count + 1) * 15f - 1f;
+		this.last_ground_X = (this.ground_count + 1) * 15f - 1f;
 	}
 
 	public void AfterLoad()
@@ -130,7 +130,7 @@ public class mt04_race : MonoBehaviour
 
 	private void control_opponent()
 	{
-		if (this.opponent && (bool)_S.PL.Hero_bike)
+		if (this.opponent && _S.PL.Hero_bike)
 		{
 			// Bikes closer than 1.5 units are pushed apart at 1 unit per second each, in the
 			// ground plane only.

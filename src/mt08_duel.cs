@@ -254,7 +254,7 @@ public class mt08_duel : MonoBehaviour {
 
                     // This fires around the middle of a batch. With max 4, counts 2 and 1 both
                     // pass; the active check stops a second place while one is shown.
-                    if (cur_bomb_count <= (float)max_bomb_count * 0.5f & cur_bomb_count + 1 >= (float)max_bomb_count * 0.5f && _S.PL.Hero_biker.enable_gun )
+                    if (cur_bomb_count <= max_bomb_count * 0.5f & cur_bomb_count + 1 >= max_bomb_count * 0.5f && _S.PL.Hero_biker.enable_gun )
                         if (!_S.POOL.S_place.gameObject.active && opp_bike_S.movement_enable)
                     {
                             Vector3 S_pos = quavevan.way_V3_by_X(_S.PL.HeroBikeT.position.x + 8);
@@ -265,7 +265,7 @@ public class mt08_duel : MonoBehaviour {
                     // the warning flag; later batches mark a drop place 12 ahead of the hero.
                     if (cur_bomb_count <= 0)
                     {
-                        cur_bomb_count = (int)max_bomb_count;
+                        cur_bomb_count = max_bomb_count;
                         bomb_wait_phase = 1;
 
                         {
@@ -293,7 +293,7 @@ public class mt08_duel : MonoBehaviour {
             Vector3 start_pos = new Vector3(_S.LVLS.ground_build_x - 10, 0, -1);
             if (_S.LVLS.cur_zone_type == levels.zones_types.river) start_pos -= new Vector3(0, 0.5f, 0);
 
-            opponent = (GameObject)Instantiate((GameObject)opponent_skin, start_pos, Quaternion.identity);
+            opponent = (GameObject)Instantiate(opponent_skin, start_pos, Quaternion.identity);
             opp_biker_S = opponent.GetComponent<biker>();
             player._bikers bik = new player._bikers();
             bik.GO = opponent;

@@ -136,10 +136,10 @@ public class npc_scared : MonoBehaviour
 			// Leaves the run states here, so the saved counter is bumped only once per villager.
 			if (living == 0)
 			{
-				mt02_save_the_fugitives component = _S.LVLS.current_mission.GetComponent<mt02_save_the_fugitives>();
-				if (component)
+				mt02_save_the_fugitives mission = _S.LVLS.current_mission.GetComponent<mt02_save_the_fugitives>();
+				if (mission)
 				{
-					component.saved++;
+					mission.saved++;
 				}
 				npc_do = _npc_do.gladness;
 			}
