@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Race (job 12), duel (job 16) and bombs (job 11).</summary>
+/// <summary>Race, duel and bombs.</summary>
 public class race_duel_bomb_tests
 {
 	static mt04_race race() => _S.LVLS.current_mission.GetComponent<mt04_race>();
